@@ -1,6 +1,6 @@
 using CommonHMI.Framework;
 using dalveLix.CommonLibs;
-using SolreVex.Db;
+using LTSqlHelper.Db;
 using ParameterHelper.Config;
 using ParameterHelper.Dal;
 using System;

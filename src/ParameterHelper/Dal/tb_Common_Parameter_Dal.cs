@@ -15,7 +15,7 @@ namespace ParameterHelper.Dal
         /// Inserts one parameter under the named line and workstation with a fresh 32-character
         /// GUID ("N" format, no dashes) as ID. Returns true only when exactly one row was inserted.
         /// </summary>
-        public virtual bool Add(DbConn PubConn, string ProductLineName, string StationName, Parameter parameter, string rolename)
+        public virtual bool Add(DbConn PubConn, string ProductLineName, string StationName, Parameter parameter, string rolename = null)
         {
             List<ProcedureParameter> paras = new List<ProcedureParameter>() 
             {  
@@ -57,7 +57,7 @@ namespace ParameterHelper.Dal
         /// Inserts many parameters at once for one line/workstation pair. Per-row values come from
         /// the model list; the names and rolename are shared by every row.
         /// </summary>
-        public void BulkAddParameter(DbConn PubConn, string ProductLineName, string StationName, List<Parameter> models, string rolename)
+        public void BulkAddParameter(DbConn PubConn, string ProductLineName, string StationName, List<Parameter> models, string rolename = null)
         {
             // Only the values common to all rows go here; per-row values are supplied by the
             // DataTable columns renamed below.
@@ -106,7 +106,7 @@ namespace ParameterHelper.Dal
         /// Updates every editable field of the row whose ID matches; Line_ID and WorkStation_ID are
         /// left unchanged. Returns true only when exactly one row matched.
         /// </summary>
-        public bool Edit(DbConn PubConn, Parameter parameter, string rolename)
+        public bool Edit(DbConn PubConn, Parameter parameter, string rolename = null)
         {
             List<ProcedureParameter> paras = new List<ProcedureParameter>() 
             {   
@@ -173,7 +173,7 @@ namespace ParameterHelper.Dal
             paras.Add(new ProcedureParameter("@ID", model.ID));
             string sql = string.Empty;
 
-            if (PubConn.DbType == LTSqlHelper.Db.DbType.Sqlite)
+            if (PubConn.DbType == LTSqlHelper.Db.DbType.SQLite)
             {
                 sql = @"
                         PRAGMA foreign_keys=ON;   

@@ -1,4 +1,4 @@
-using CommonLibs;
+using dalveLix.CommonLibs;
 using LTSqlHelper.Db;
 using System;
 using System.Collections.Generic;
@@ -79,7 +79,7 @@ namespace ParameterHelper.Dal
                 // The two dialects need different SQL. The SQL Server text uses a nested join
                 // whose ON clause comes after the inner joins, while the SQLite text places both
                 // conditions on the tb_WorkStation join.
-                if (PubConn.DbType==LTSqlHelper.Db.DbType.Sqlite)
+                if (PubConn.DbType==LTSqlHelper.Db.DbType.SQLite)
                 {
                     sql = $@"
                         SELECT tb_ProductModel.ProductName,
@@ -135,7 +135,7 @@ namespace ParameterHelper.Dal
             paras.Add(new ProcedureParameter("@ID", model.ID));
             string sql = string.Empty;
 
-            if (PubConn.DbType==LTSqlHelper.Db.DbType.Sqlite)
+            if (PubConn.DbType==LTSqlHelper.Db.DbType.SQLite)
             {
                 sql = @"
                         PRAGMA foreign_keys=ON;   

@@ -17,7 +17,7 @@ namespace ParameterHelper.Dal
         /// <summary>
         /// 增加一条数据
         /// </summary>
-        public virtual bool Add(DbConn PubConn, string ProductLineName, string StationName, string Productname, Parameter parameter, string rolename)
+        public virtual bool Add(DbConn PubConn, string ProductLineName, string StationName, string Productname, Parameter parameter, string rolename = null)
         {
             // The key is a fresh GUID in "N" format: 32 hex digits with no hyphens. Two calls with
             // the same parameter therefore create two separate rows.
@@ -76,7 +76,7 @@ namespace ParameterHelper.Dal
         /// <summary>
         /// 编辑数据
         /// </summary>
-        public bool Edit(DbConn PubConn, Parameter parameter, string rolename)
+        public bool Edit(DbConn PubConn, Parameter parameter, string rolename = null)
         {
             // IndexNo and LevelNo are not in this list or in the SET clause, so Edit leaves the
             // stored order and level unchanged.
@@ -247,7 +247,7 @@ namespace ParameterHelper.Dal
         /// rolename come from the fixed parameters in ps, and the per-row values come from the
         /// DataTable columns.
         /// </summary>
-        public void BulkAddParameter(DbConn PubConn, string ProductLineName, string StationName, string ProductName, List<Parameter> models, string rolename)
+        public void BulkAddParameter(DbConn PubConn, string ProductLineName, string StationName, string ProductName, List<Parameter> models, string rolename = null)
         {
             List<ProcedureParameter> ps = new List<ProcedureParameter> {
                 new ProcedureParameter("@ProductLineName", ProductLineName),
@@ -299,6 +299,8 @@ namespace ParameterHelper.Dal
             dt.Columns["Unit"].ColumnName = "@unit";
             dt.Columns["Source"].ColumnName = "@source";
             dt.Columns["ParmType"].ColumnName = "@ParmType";
+            dt.Columns["Index"].ColumnName = "@Index";
+            dt.Columns["Level"].ColumnName = "@Level";
             // The fixed parameters in ps apply to every row, so all inserted rows share the same
             // line, station, model and rolename.
             PubConn.SqlBulkCopy(dt, "tb_Product_Parameter", sqlStr, ps, 0);

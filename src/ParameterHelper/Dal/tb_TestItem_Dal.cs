@@ -17,7 +17,7 @@ namespace ParameterHelper.Dal
         /// Returns true only when exactly one row was inserted; any other count, including zero,
         /// reads as failure.
         /// </summary>
-        public virtual bool Add(DbConn PubConn, string ProductLineName,string StationName,string Productname, TestItem testItem,string rolename)
+        public virtual bool Add(DbConn PubConn, string ProductLineName,string StationName,string Productname, TestItem testItem,string rolename = null)
         {
             // Each call gets a fresh 32-character hex ID from the "N" format, so adding the same
             // item twice stores two rows.
@@ -80,7 +80,7 @@ namespace ParameterHelper.Dal
         /// 需要大量添加参数时，优先使用此方法
         /// </summary>
         public void BulkAddTestItem(DbConn PubConn, string ProductLineName, string StationName, string ProductName,
-            List<TestItem> models, string rolename)
+            List<TestItem> models, string rolename = null)
         {
             // These values are the same for every row; per-row values come from the DataTable
             // columns renamed below.
@@ -151,7 +151,7 @@ namespace ParameterHelper.Dal
         /// Matches by ID alone, so the item's line, station and model cannot be moved here; true
         /// only when exactly one row changed.
         /// </summary>
-        public bool Edit(DbConn PubConn, TestItem testItem, string rolename)
+        public bool Edit(DbConn PubConn, TestItem testItem, string rolename = null)
         {
             List<ProcedureParameter> plist = new List<ProcedureParameter>
             {
