@@ -102,7 +102,8 @@ namespace LTSqlHelper.Db
                     foreach (DataColumn column in dt.Columns)
                         if (column.ColumnName.StartsWith("@"))
                             rowParas.Add(new ProcedureParameter(column.ColumnName, row[column]));
-                    ExecuteSql(sql, rowParas);
+                    using (SqliteCommand command = CreateCommand(sql, rowParas))
+                        command.ExecuteNonQuery();
                 }
                 Commit();
             }

@@ -23,10 +23,8 @@ namespace Gardenor.Otd.Client.SerializableData
         public void GetBoardData(out BoardData data, DeviceID id, Action<int, int> progress)
         {
             SimulatedBoard board = device.Device.Board(id);
-            StringWriter stored = new StringWriter();
-            Serializer.Serialize(stored, board.BoardData);
             progress(1, 2);
-            data = (BoardData)Serializer.Deserialize(new StringReader(stored.ToString()));
+            data = Copy(board.BoardData);
             data.ChipInformation = new ChipInformation { UID = board.ChipUID };
             progress(2, 2);
         }
@@ -36,13 +34,20 @@ namespace Gardenor.Otd.Client.SerializableData
         /// </summary>
         public void SetBoardData(BoardData data, DeviceID id, Action<int, int> progress)
         {
-            SimulatedBoard board = device.Device.Board(id);
-            StringWriter written = new StringWriter();
-            Serializer.Serialize(written, data);
-            board.BoardData = (BoardData)Serializer.Deserialize(new StringReader(written.ToString()));
+            device.Device.Board(id).BoardData = Copy(data);
             progress(1, 2);
             device.Save();
             progress(2, 2);
+        }
+
+        /// <summary>
+        /// A copy through XML, so that the device and its caller never share one object.
+        /// </summary>
+        private static BoardData Copy(BoardData data)
+        {
+            StringWriter xml = new StringWriter();
+            Serializer.Serialize(xml, data);
+            return (BoardData)Serializer.Deserialize(new StringReader(xml.ToString()));
         }
 
         public void Dispose()
