@@ -89,7 +89,7 @@ namespace Gardenor.Client.ParameterHelper {
           if (boardData != null) {
             // The loaded object's runtime type is compared with the table type for this device. On
             // a mismatch the control is left without data rather than keeping stale data.
-            if (!boardData.GetType().IsAssignableFrom(BoardInformationControl.ColorTabel[DeviceIDHelper.GetDeviceUsageType(this.deviceId)].Value)) {
+            if (!BoardInformationControl.ColorTabel[DeviceIDHelper.GetDeviceUsageType(this.deviceId)].Value.IsAssignableFrom(boardData.GetType())) {
               this.BoardData = null;
               this.OnSendMessage(string.Format(this.MainStringProvider.MismatchedData_X_, Path.GetFileName(this.OpenFileDialog.FileName)));
               return;
