@@ -33,26 +33,15 @@ namespace ParameterHelper.Example
                 c.ExecuteSql(script, null);
                 tb_ProductLine_Dal lines = new tb_ProductLine_Dal();
                 lines.Add(c, Line);
-                // No Dal adds a workstation or links it to a line.
-                string stationId = Guid.NewGuid().ToString("N");
-                c.ExecuteSql("INSERT INTO tb_WorkStation (id, Name) VALUES (@ID, @Name)", new List<ProcedureParameter>
-                {
-                    new ProcedureParameter("@ID", stationId),
-                    new ProcedureParameter("@Name", Station)
-                });
-                c.ExecuteSql("INSERT INTO tb_Productline_WorkStation (Line_ID, Station_ID) SELECT Id, @StationID FROM tb_ProductLine WHERE Name = @LineName", new List<ProcedureParameter>
-                {
-                    new ProcedureParameter("@StationID", stationId),
-                    new ProcedureParameter("@LineName", Line)
-                });
-                Console.WriteLine("Database: {0}, product lines: {1}", dataSource, lines.GetCount(c));
+                new tb_WorkStation_Dal().Add(c, Line, Station);
+                Console.WriteLine("Database: {0}, product lines: {1}, workstations: {2}", dataSource, lines.GetCount(c), new tb_WorkStation_Dal().GetCount(c));
             });
 
-            // Every manager's constructor sets XML storage, so the database is chosen after them.
+            // The storage kind is shared by every manager in the process.
+            ConfigCommon.dateType = SystemSetting.DateStoreType.MySQL;
             ProductManager products = new ProductManager();
             ParameterManager parameters = new ParameterManager(string.Empty) { ProductLineName = Line, WorkStationName = Station, ProductModelName = Model };
             TestItemManager testItems = new TestItemManager(string.Empty) { ProductLineName = Line, WorkStationName = Station, ProductModelName = Model };
-            ConfigCommon.dateType = SystemSetting.DateStoreType.MySQL;
 
             products.AddProduct(new Product { Name = Model }, Line, Station);
             foreach (Product product in products.Products)
@@ -70,6 +59,7 @@ namespace ParameterHelper.Example
                 Console.WriteLine("Test item {0}: {1} to {2}", testItem.Name, testItem.LimitDn, testItem.LimitUp);
 
             // A parameter file in XML, read back by a new manager.
+            ConfigCommon.dateType = SystemSetting.DateStoreType.XML;
             string file = Path.Combine(PathHelper.AppPath(), "Parameters.xml");
             ParameterManager xmlParameters = new ParameterManager(file);
             xmlParameters.Parameters.Clear();

@@ -92,15 +92,12 @@ namespace ParameterHelper
         public bool isCommonParms { get; set; } = false;
 
         /// <summary>
-        /// Every constructor here sets the shared, static ConfigCommon.dateType to XML, which also
-        /// switches every other manager in the process back to XML storage.
+        /// Loads with the shared ConfigCommon.dateType in force, which no constructor changes.
         /// </summary>
         public ParameterManager(String ParamFile)
         {
-            ConfigCommon.dateType = SystemSetting.DateStoreType.XML;
             filePath = ParamFile;
-            // Runs while dateType is XML, so it only reads the file; a missing file leaves the
-            // list empty.
+            // With XML a missing file leaves the list empty.
             LoadParameters();
         }
 
@@ -334,7 +331,9 @@ namespace ParameterHelper
                         break;
 
                     case SystemSetting.DateStoreType.XML:
-                        oldParameter = newParameter;
+                        // The parameter of the same name is replaced; one edited in place stays.
+                        oldParameter = parms.Contains(newParameter) ? newParameter : Find(newParameter.Name);
+                        parms[parms.IndexOf(oldParameter)] = newParameter;
                         break;
                 }
             }
@@ -438,12 +437,10 @@ namespace ParameterHelper
 
         public ProductManager()
         {
-            ConfigCommon.dateType = SystemSetting.DateStoreType.XML;
         }
 
         public ProductManager(String ProductFile)
         {
-            ConfigCommon.dateType = SystemSetting.DateStoreType.XML;
             settingFile = ProductFile;
         }
 
@@ -473,12 +470,7 @@ namespace ParameterHelper
                         break;
 
                     case SystemSetting.DateStoreType.XML:
-                        // In the XML branch the list is reloaded from the file; the given product
-                        // is not added.
-                        if (System.IO.File.Exists(settingFile))
-                        {
-                            products = (List<Product>)Xml_Serializer.deserialize_from_xml(settingFile, typeof(List<Product>));
-                        }
+                        products.Add(ProductModelName);
                         break;
                 }
             }

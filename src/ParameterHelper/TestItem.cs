@@ -102,12 +102,11 @@ namespace ParameterHelper
         public string ProductModelName { get; set; } = String.Empty;
 
         /// <summary>
-        /// Sets the shared dateType to XML for the whole process, so only the file is read here; a
-        /// missing file leaves the list empty.
+        /// Loads only when the file exists, with the shared dateType in force; a missing file leaves
+        /// the list empty.
         /// </summary>
         public TestItemManager(String ItemPath)
         {
-            ConfigCommon.dateType = SystemSetting.DateStoreType.XML;
             filePath = ItemPath;
             if (System.IO.File.Exists(filePath))
             {
@@ -249,7 +248,9 @@ namespace ParameterHelper
                         break;
 
                     case SystemSetting.DateStoreType.XML:
-                        oldTestItem = newTestItem;
+                        // The item of the same name is replaced; one edited in place stays.
+                        oldTestItem = testItems.Contains(newTestItem) ? newTestItem : Find(newTestItem.Name);
+                        testItems[testItems.IndexOf(oldTestItem)] = newTestItem;
                         break;
                 }
             }

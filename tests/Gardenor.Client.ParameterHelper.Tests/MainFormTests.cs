@@ -115,6 +115,12 @@ namespace Gardenor.Client.ParameterHelper.Tests
             Assert.All(Rows, r => Assert.Null(r.BoardData));
             Assert.All(Rows, r => Assert.Equal("(no data)", Find<Label>(r, "SnLabel").Text));
             Assert.Equal(strings.Done, Message);
+
+            // Reading again replaces the rows and disposes every old one.
+            BoardInformationControl[] old = Rows;
+            Click(Field<Button>("GetIDButton"));
+            Assert.Equal(3, Rows.Length);
+            Assert.All(old, r => Assert.True(r.IsDisposed));
         }
 
         [Fact]

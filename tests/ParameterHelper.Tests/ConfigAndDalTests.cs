@@ -42,9 +42,9 @@ namespace ParameterHelper.Tests
                 TestDatabase.AddStation("L1", "S1");
                 TestDatabase.Run(c =>
                 {
-                    // With no name it counts unnamed workstations; with a name, lines of that name.
+                    // With no name it counts all workstations; with a name, lines of that name.
                     tb_WorkStation_Dal stations = new tb_WorkStation_Dal();
-                    Assert.Equal(0, stations.GetCount(c));
+                    Assert.Equal(1, stations.GetCount(c));
                     Assert.Equal(1, stations.GetCount(c, "L2"));
                 });
             }
@@ -61,12 +61,16 @@ namespace ParameterHelper.Tests
                 ConfigCommon.dateType = CommonHMI.Framework.SystemSetting.DateStoreType.MySQL;
                 parameters.AddParm(new Parameter { Name = "a", ParmValue = "1" });
                 parameters.AddParm(new Parameter { Name = "b", ParmValue = "2" });
+                parameters.AddParm(new Parameter { Name = "c", ParmValue = "3" });
                 TestDatabase.Run(c =>
                 {
                     tb_ProductModel_Dal models = new tb_ProductModel_Dal();
                     Product model = models.GetList(c, "L1", "S1")[0];
                     Assert.True(new tb_Product_Parameter_Dal().DeleteParameter(c, parameters.Parameters[0]));
                     Assert.False(new tb_Product_Parameter_Dal().DeleteParameter(c, parameters.Parameters[0]));
+                    // The batch delete of the model's two other parameters succeeds.
+                    Assert.True(new tb_Product_Parameter_Dal().DeleteProductModelParameter(c, "L1", "S1", "M1"));
+                    Assert.False(new tb_Product_Parameter_Dal().DeleteProductModelParameter(c, "L1", "S1", "M1"));
                     Assert.True(models.DeleteProduct(c, model));
                     Assert.Empty(models.GetList(c, "L1", "S1"));
                 });

@@ -8,11 +8,13 @@ namespace ParameterHelper.Tests
 {
     public class ParameterManagerTests
     {
+        /// <summary>
+        /// A manager made after the process chose the database, as a caller configured for it does.
+        /// </summary>
         static ParameterManager InDatabase(string line, string station, string model, bool common)
         {
-            ParameterManager manager = new ParameterManager(string.Empty) { ProductLineName = line, WorkStationName = station, ProductModelName = model, isCommonParms = common };
             ConfigCommon.dateType = SystemSetting.DateStoreType.MySQL;
-            return manager;
+            return new ParameterManager(string.Empty) { ProductLineName = line, WorkStationName = station, ProductModelName = model, isCommonParms = common };
         }
 
         static string Names(ParameterManager manager)
@@ -30,11 +32,10 @@ namespace ParameterHelper.Tests
                 Assert.Empty(manager.Parameters);
                 manager.AddParm(new Parameter { Name = "a", ParmValue = "1", Unit = "V" });
                 manager.AddBulkParm(new List<Parameter> { new Parameter { Name = "b", ParmValue = "2" }, new Parameter { Name = "c", ParmValue = "3" } });
-                Parameter edited = manager.Find("b");
-                edited.ParmValue = "20";
+                Parameter original = manager.Find("b");
                 Parameter old;
-                manager.EditParm(out old, edited);
-                Assert.Same(edited, old);
+                manager.EditParm(out old, new Parameter { Name = "b", ParmValue = "20" });
+                Assert.Same(original, old);
                 manager.DelParm(2);
                 Assert.Null(manager.Find("c"));
                 manager.SaveParameters();
@@ -56,9 +57,10 @@ namespace ParameterHelper.Tests
                 manager.LoadParameters();
                 Assert.Empty(manager.Parameters);
 
-                manager.AddParm(new Parameter { Name = "a", ParmValue = "1", Index = 4, Level = 2 });
+                // A parameter may be added before it has a value.
+                manager.AddParm(new Parameter { Name = "a", Index = 4, Level = 2 });
                 manager.AddBulkParm(new List<Parameter> { new Parameter { Name = "b", ParmValue = "2", Index = 5, Level = 3 }, new Parameter { Name = "c", ParmValue = "3" } });
-                Assert.Equal("a=1,b=2,c=3", Names(manager));
+                Assert.Equal("a=,b=2,c=3", Names(manager));
                 Assert.Equal(4, manager.Find("a").Index);
                 Assert.Equal(3, manager.Find("b").Level);
 

@@ -23,8 +23,8 @@ namespace ParameterHelper.Tests
                 ProductManager manager = new ProductManager(file);
                 manager.LoadProducts();
                 Assert.Empty(manager.Products);
-                manager.Products.Add(new Product { Name = "M1" });
-                manager.Products.Add(new Product { Name = "M2" });
+                manager.AddProduct(new Product { Name = "M1" });
+                manager.AddProduct(new Product { Name = "M2" });
                 manager.SaveProducts();
 
                 ProductManager reread = new ProductManager(file);
@@ -106,11 +106,10 @@ namespace ParameterHelper.Tests
                 TestItemManager manager = new TestItemManager(file);
                 manager.AddTestItem(new TestItem { Name = "a", LimitDn = 1, LimitUp = 2 });
                 manager.AddBulkTestItem(new List<TestItem> { new TestItem { Name = "b", Enable = false }, new TestItem { Name = "c" } });
-                TestItem edited = manager.Find("a");
-                edited.LimitUp = 5;
+                TestItem original = manager.Find("a");
                 TestItem old;
-                manager.EditTestItem(out old, edited);
-                Assert.Same(edited, old);
+                manager.EditTestItem(out old, new TestItem { Name = "a", LimitDn = 1, LimitUp = 5 });
+                Assert.Same(original, old);
                 manager.DelTestItem(2);
                 manager.SaveTestItems();
 

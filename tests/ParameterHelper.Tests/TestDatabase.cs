@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using CommonHMI.Framework;
 using dalveLix.CommonLibs;
@@ -24,6 +23,7 @@ namespace ParameterHelper.Tests
         public TestDatabase()
         {
             Directory.CreateDirectory(Folder);
+            ConfigCommon.dateType = SystemSetting.DateStoreType.XML;
             ConfigCommon.DBConnectString = "Data Source=" + Path.Combine(Folder, "test.db");
             string script = System.IO.File.ReadAllText(Path.Combine(PathHelper.AppPath(), "Config", "ProductionSetting", "DataBase", "ProductionDataBase.sql"));
             Run(c => c.ExecuteSql(script, null));
@@ -47,7 +47,7 @@ namespace ParameterHelper.Tests
         }
 
         /// <summary>
-        /// Adds the line (unless it is there), a workstation and their link.
+        /// Adds the line (unless it is there), then the workstation and its link through the Dal.
         /// </summary>
         public static void AddStation(string line, string station)
         {
@@ -56,9 +56,7 @@ namespace ParameterHelper.Tests
                 tb_ProductLine_Dal lines = new tb_ProductLine_Dal();
                 if (lines.GetCount(c, line) == 0)
                     lines.Add(c, line);
-                string id = Guid.NewGuid().ToString("N");
-                c.ExecuteSql("INSERT INTO tb_WorkStation (id, Name) VALUES (@ID, @Name)", new List<ProcedureParameter> { new ProcedureParameter("@ID", id), new ProcedureParameter("@Name", station) });
-                c.ExecuteSql("INSERT INTO tb_Productline_WorkStation (Line_ID, Station_ID) SELECT Id, @ID FROM tb_ProductLine WHERE Name = @Name", new List<ProcedureParameter> { new ProcedureParameter("@ID", id), new ProcedureParameter("@Name", line) });
+                Assert.True(new tb_WorkStation_Dal().Add(c, line, station));
             });
         }
 

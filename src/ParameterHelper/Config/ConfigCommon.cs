@@ -41,7 +41,7 @@ namespace ParameterHelper.Config
             dBConnectString = string.Format(res, LThmiRootPath);
         }
 
-        public static SystemSetting.DateStoreType dateType { get; set; }
+        public static SystemSetting.DateStoreType dateType { get; set; } = SystemSetting.DateStoreType.XML;
 
         const string settingPath = @"Config\ProductionSetting\DataBase\ProductionDataBase.ini";
     }

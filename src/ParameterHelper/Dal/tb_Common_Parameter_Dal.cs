@@ -99,7 +99,7 @@ namespace ParameterHelper.Dal
             dt.Columns["Unit"].ColumnName = "@unit"; 
             dt.Columns["Source"].ColumnName = "@source";
             dt.Columns["ParmType"].ColumnName = "@ParmType";
-            PubConn.SqlBulkCopy(dt, "tb_ParameterCommonr",
+            PubConn.SqlBulkCopy(dt, "tb_ParameterCommon",
                             sql, paras);
         }
         /// <summary>

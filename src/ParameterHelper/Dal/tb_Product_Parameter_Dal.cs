@@ -27,7 +27,7 @@ namespace ParameterHelper.Dal
                 new ProcedureParameter("@WorkStationName", StationName),
                 new ProcedureParameter("@ID", Guid.NewGuid().ToString("N")),
                 new ProcedureParameter("@name",parameter.Name),
-                new ProcedureParameter("@value",parameter.ParmValue.ToString()),
+                new ProcedureParameter("@value",parameter.ParmValue?.ToString()),
                 new ProcedureParameter("@unit",parameter.Unit),
                 new ProcedureParameter("@describe",parameter.ShowName),
                 new ProcedureParameter("@source",parameter.Source),
@@ -230,11 +230,9 @@ namespace ParameterHelper.Dal
 						";
             }
 
-            // True only when exactly one row was removed. A model with several parameters gives
-            // false even though all of its rows were deleted, and a model with none also gives
-            // false.
+            // True when at least one row was removed; a model with no parameters gives false.
             int result = PubConn.ExecuteSql(sqlStr, ps);
-            if (result == 1)
+            if (result > 0)
                 return true;
             else
                 return false;

@@ -11,8 +11,8 @@ namespace ParameterHelper.Dal
     public  class tb_WorkStation_Dal
     {
         /// <summary>
-        /// Runs two inserts in one ReadCommitted transaction, so both happen or neither does. The
-        /// result reflects only the second insert.
+        /// Adds the workstation and links it to the named line, in one ReadCommitted transaction, so
+        /// both happen or neither does. The result reflects only the second insert.
         /// </summary>
         public virtual bool Add(DbConn PubConn, string ProductLineName, string WorkStationnName)
         {
@@ -27,11 +27,11 @@ namespace ParameterHelper.Dal
             {
                 PubConn.BeginTransaction(IsolationLevel.ReadCommitted);
                 count = PubConn.ExecuteSql(@"	
-                      INSERT INTO tb_ProductModel
-								(ID, ProductName)
-						VALUES   (@ID,@ProductName)
+                      INSERT INTO tb_WorkStation
+								(id, Name)
+						VALUES   (@ID,@WorkStationName)
 						", paras);
-                count = PubConn.ExecuteSql("INSERT INTO tb_Workstation_ProductModel\r\n                                    (Station_ID, Model_ID)\r\n                                     VALUES   ((SELECT  tb_Productline_WorkStation.Station_ID\r\n                                                FROM      tb_ProductLine INNER JOIN\r\n                                                        tb_Productline_WorkStation ON tb_ProductLine.Id = tb_Productline_WorkStation.Line_ID INNER JOIN\r\n                                                       tb_WorkStation ON tb_Productline_WorkStation.Station_ID = tb_WorkStation.id\r\n\t\t\t\t\t\t\t\t\t\t\t\t WHERE   (tb_WorkStation.Name = @WorkStationName) AND (tb_ProductLine.Name = @ProductLineName)\r\n\t\t\t\t\t\t\t\t\t\t\t\t\t   )\r\n\t\t\t\t\t\t\t\t\t              ,\r\n\t\t\t\t\t\t\t\t\t            @ID)\r\n                       ", paras);
+                count = PubConn.ExecuteSql("INSERT INTO tb_Productline_WorkStation\r\n                                    (Line_ID, Station_ID)\r\n                                     VALUES   ((SELECT  tb_ProductLine.Id\r\n                                                FROM      tb_ProductLine\r\n\t\t\t\t\t\t\t\t\t\t\t\t WHERE   (tb_ProductLine.Name = @ProductLineName)\r\n\t\t\t\t\t\t\t\t\t\t\t\t\t   )\r\n\t\t\t\t\t\t\t\t\t              ,\r\n\t\t\t\t\t\t\t\t\t            @ID)\r\n                       ", paras);
                 PubConn.Commit();
             }
             catch (Exception)
@@ -45,8 +45,8 @@ namespace ParameterHelper.Dal
         }
 
         /// <summary>
-        /// Counts rows; with a name it counts tb_ProductLine rows of that name. With null it takes
-        /// the other query.
+        /// Counts rows; with a name it counts tb_ProductLine rows of that name. With null it counts
+        /// all workstations.
         /// </summary>
         public int GetCount(DbConn PubConn, string ProductLineName=null)
         {
@@ -57,7 +57,7 @@ namespace ParameterHelper.Dal
                 if (ProductLineName==null)
                 {
                     sql = $@"
-					 SELECT COUNT(*) FROM tb_WorkStation where Name ='{ProductLineName}' ;
+					 SELECT COUNT(*) FROM tb_WorkStation;
                     ";
                 }
                 else

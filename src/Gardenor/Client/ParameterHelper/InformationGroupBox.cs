@@ -87,9 +87,9 @@ namespace Gardenor.Client.ParameterHelper {
         } else {
           lock (this.MainControlContentPanel) {
             this.MainGroupBox.Text = null;
-            foreach (Control childControl in this.MainControlContentPanel.Controls) {
+            foreach (Control childControl in this.MainControlContentPanel.Controls.Cast<Control>().ToArray()) {
               // Controls.Clear does not dispose removed children, so they are disposed explicitly
-              // first.
+              // first, from a copy, since each Dispose removes the child from the panel.
               childControl.Dispose();
             }
             this.MainControlContentPanel.Controls.Clear();

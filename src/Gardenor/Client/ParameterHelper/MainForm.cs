@@ -235,7 +235,7 @@ namespace Gardenor.Client.ParameterHelper
                                                 MainStringProvider._X_ChipUidVerifyFailedMessage,
                                                 bif.DeviceID),
                                             MainStringProvider.ChipUidVerifyFailedCaption,
-                                            MessageBoxButtons.YesNo,
+                                            MessageBoxButtons.YesNoCancel,
                                             MessageBoxIcon.Warning,
                                             MessageBoxDefaultButton.Button2))
                                         {
