@@ -33,8 +33,9 @@ namespace ParameterHelper.Example
                 c.ExecuteSql(script, null);
                 tb_ProductLine_Dal lines = new tb_ProductLine_Dal();
                 lines.Add(c, Line);
-                new tb_WorkStation_Dal().Add(c, Line, Station);
-                Console.WriteLine("Database: {0}, product lines: {1}, workstations: {2}", dataSource, lines.GetCount(c), new tb_WorkStation_Dal().GetCount(c));
+                tb_WorkStation_Dal stations = new tb_WorkStation_Dal();
+                stations.Add(c, Line, Station);
+                Console.WriteLine("Database: {0}, product lines: {1}, workstations: {2}", dataSource, lines.GetCount(c), stations.GetCount(c));
             });
 
             // The storage kind is shared by every manager in the process.
