@@ -139,8 +139,7 @@ namespace ParameterHelper
             try
             {
                 
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         if (isCommonParms)
@@ -185,8 +184,7 @@ namespace ParameterHelper
             try
             {
 
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         if (isCommonParms)
@@ -226,8 +224,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         if(isCommonParms)
@@ -271,8 +268,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         if (isCommonParms) return;
@@ -306,8 +302,7 @@ namespace ParameterHelper
             try
             {
                 oldParameter = null;
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         if (isCommonParms)
@@ -351,8 +346,7 @@ namespace ParameterHelper
             try
             {
 
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         break;
@@ -376,8 +370,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         if (isCommonParms)
@@ -457,8 +450,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -487,8 +479,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -517,8 +508,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -548,8 +538,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -581,8 +570,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         break;

@@ -145,8 +145,7 @@ namespace ParameterHelper
             try
             {
 
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -175,8 +174,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -205,8 +203,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -235,8 +232,7 @@ namespace ParameterHelper
             try
             {
                 oldTestItem = null;
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
@@ -267,8 +263,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         break;
@@ -292,8 +287,7 @@ namespace ParameterHelper
         {
             try
             {
-                SystemSetting.DateStoreType storageType = ConfigCommon.dateType;
-                switch (storageType)
+                switch (ConfigCommon.dateType)
                 {
                     case SystemSetting.DateStoreType.MySQL:
                         SqlHelper.ExcuteSql(ConfigCommon.DBConnectString, (c) =>
