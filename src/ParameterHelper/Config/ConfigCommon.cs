@@ -34,8 +34,8 @@ namespace ParameterHelper.Config
         {
             if (LThmiRootPath == null)
                 LThmiRootPath = PathHelper.AppPath();
-            IniHelper settingsIniManger = new IniHelper(Path.Combine(LThmiRootPath, settingPath));
-            string res = settingsIniManger.Read("DataBase", "DBConnectString");
+            IniHelper settingsIniManager = new IniHelper(Path.Combine(LThmiRootPath, settingPath));
+            string res = settingsIniManager.Read("DataBase", "DBConnectString");
             // The stored value is a format string whose {0} is replaced with the root path, e.g. a
             // data source of "{0}\db.sqlite" becomes a path under that folder.
             dBConnectString = string.Format(res, LThmiRootPath);

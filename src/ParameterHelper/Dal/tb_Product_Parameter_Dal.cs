@@ -132,14 +132,14 @@ namespace ParameterHelper.Dal
                         ORDER BY tb_Product_Parameter.CreateTime DESC";
                 DataSet ds = new DataSet();
                 PubConn.SqlToDataSet(ds, sqlStr, ps.ToParameters());
-                List<Parameter> actions = new List<Parameter>();
+                List<Parameter> parameters = new List<Parameter>();
                 // An empty result gives an empty list, never null.
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     Parameter model = CreateModel(dr);
-                    actions.Add(model);
+                    parameters.Add(model);
                 }
-                return actions;
+                return parameters;
             });
         }
 
