@@ -16,7 +16,7 @@ namespace Gardenor.Client.ParameterHelper {
     /// against on load. A usage type missing here makes the DeviceID setter throw
     /// KeyNotFoundException.
     /// </summary>
-    private static readonly Dictionary<DeviceUsageType, KeyValuePair<Color, Type>> ColorTabel;
+    private static readonly Dictionary<DeviceUsageType, KeyValuePair<Color, Type>> ColorTable;
 
     private DeviceID deviceId;
 
@@ -29,11 +29,11 @@ namespace Gardenor.Client.ParameterHelper {
     private readonly string nullSign;
 
     static BoardInformationControl() {
-      ColorTabel = new Dictionary<DeviceUsageType, KeyValuePair<Color, Type>>();
-      ColorTabel.Add(DeviceUsageType.Ccb, new KeyValuePair<Color, Type>(Color.Cyan, typeof(CcbData)));
-      ColorTabel.Add(DeviceUsageType.Fcb, new KeyValuePair<Color, Type>(Color.Yellow, typeof(FcbData)));
-      ColorTabel.Add(DeviceUsageType.Command, new KeyValuePair<Color, Type>(Color.LightGreen, typeof(object)));
-      ColorTabel.Add(DeviceUsageType.Unknow, new KeyValuePair<Color, Type>(Color.Red, typeof(object)));
+      ColorTable = new Dictionary<DeviceUsageType, KeyValuePair<Color, Type>>();
+      ColorTable.Add(DeviceUsageType.Ccb, new KeyValuePair<Color, Type>(Color.Cyan, typeof(CcbData)));
+      ColorTable.Add(DeviceUsageType.Fcb, new KeyValuePair<Color, Type>(Color.Yellow, typeof(FcbData)));
+      ColorTable.Add(DeviceUsageType.Command, new KeyValuePair<Color, Type>(Color.LightGreen, typeof(object)));
+      ColorTable.Add(DeviceUsageType.Unknow, new KeyValuePair<Color, Type>(Color.Red, typeof(object)));
     }
 
     public Otd.DeviceID DeviceID {
@@ -45,7 +45,7 @@ namespace Gardenor.Client.ParameterHelper {
         this.TitleLabel.Text = value.ToString();
         // Set DeviceID before loading a file, because the load check looks up the table by
         // deviceId.
-        this.SetBackColor(BoardInformationControl.ColorTabel[DeviceIDHelper.GetDeviceUsageType(value)].Key);
+        this.SetBackColor(BoardInformationControl.ColorTable[DeviceIDHelper.GetDeviceUsageType(value)].Key);
       }
     }
 
@@ -89,7 +89,7 @@ namespace Gardenor.Client.ParameterHelper {
           if (boardData != null) {
             // The loaded object's runtime type is compared with the table type for this device. On
             // a mismatch the control is left without data rather than keeping stale data.
-            if (!BoardInformationControl.ColorTabel[DeviceIDHelper.GetDeviceUsageType(this.deviceId)].Value.IsAssignableFrom(boardData.GetType())) {
+            if (!BoardInformationControl.ColorTable[DeviceIDHelper.GetDeviceUsageType(this.deviceId)].Value.IsAssignableFrom(boardData.GetType())) {
               this.BoardData = null;
               this.OnSendMessage(string.Format(this.MainStringProvider.MismatchedData_X_, Path.GetFileName(this.OpenFileDialog.FileName)));
               return;

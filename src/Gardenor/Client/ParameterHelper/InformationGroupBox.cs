@@ -113,7 +113,6 @@ namespace Gardenor.Client.ParameterHelper {
                 informationControl.DeviceID = information.DeviceID;
                 informationControl.BoardData = information.BoardData;
                 informationControl.SendMessage += this.OnSendMessage;
-                informationControl.DeviceID = information.DeviceID;
                 // Each board fills the panel width and stacks directly below the previous one. The
                 // Anchor keeps it stretched when the panel is resized.
                 informationControl.Width = this.ClientSize.Width;
