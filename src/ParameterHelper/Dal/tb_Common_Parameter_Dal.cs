@@ -67,8 +67,7 @@ namespace ParameterHelper.Dal
                 new ProcedureParameter("@WorkStationName", StationName),
                 new ProcedureParameter("@rolename",rolename),
             };
-            string sql = string.Empty;
-            sql = @"
+            string sql = @"
                       INSERT INTO tb_ParameterCommon
                                     (ID, Line_ID, WorkStation_ID, name, value, describe, unit, source, rolename, ParmType)
                         VALUES   (@ID,
@@ -229,10 +228,6 @@ namespace ParameterHelper.Dal
             if (dr.Table.Columns.Contains("source"))
             {
                 objModel.Source = dr["source"].ToString();
-            }
-            if (dr.Table.Columns.Contains("unit"))
-            {
-                objModel.Unit = dr["unit"].ToString();
             }
 
             if (dr.Table.Columns.Contains("ParmType"))

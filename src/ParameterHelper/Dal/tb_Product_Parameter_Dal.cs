@@ -253,8 +253,7 @@ namespace ParameterHelper.Dal
                 new ProcedureParameter("@WorkStationName", StationName),
                 new ProcedureParameter("@rolename", rolename)
             };
-            string sqlStr = string.Empty;
-            sqlStr = @"
+            string sqlStr = @"
             INSERT INTO tb_Product_Parameter
                                   (parm_ID, Line_ID, WorkStation_ID, ProductModelName_ID, name, value, describe, unit, source, rolename, ParmType,IndexNo,LevelNo)
                         VALUES   (@ID,(SELECT  tb_Productline_WorkStation.Line_ID
@@ -337,10 +336,6 @@ namespace ParameterHelper.Dal
             if (dr.Table.Columns.Contains("source"))
             {
                 model.Source = dr["source"].ToString();
-            }
-            if (dr.Table.Columns.Contains("unit"))
-            {
-                model.Unit = dr["unit"].ToString();
             }
             if (dr.Table.Columns.Contains("ParmType"))
             {

@@ -93,8 +93,7 @@ namespace ParameterHelper.Dal
                 new ProcedureParameter("@describe", "")
     
             };
-            string sql = string.Empty;
-            sql = @"
+            string sql = @"
                                INSERT INTO tb_TestItem
                                     (Line_ID,WorkStation_ID,ProductModelname_ID,ID, name, StrValue, LimitDn, LimitUp, Enable, Offset, describe, source, rolename, ParmType)
                                      VALUES   ((SELECT  tb_Productline_WorkStation.Line_ID
